@@ -131,6 +131,7 @@ public class HPPlayer : MonoBehaviour {
 			Instantiate(Explo, collision.contacts[0].point, Quaternion.identity);
 			collision.gameObject.GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * otherForse,transform.position);
 			GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * BlowForce,collision.gameObject.transform.position);
+			GoBang = false;
 			Smoke.GetComponent<ParticleSystem>().Play();
 			// The 1 s delay lets the explosion play before the menu opens.
 			Invoke("GoMenu",1);
@@ -157,7 +158,7 @@ public class HPPlayer : MonoBehaviour {
 			Destroy(gameObject.GetComponent<CarController>());
 			Instantiate(Explo, collision.contacts[0].point, Quaternion.identity);
 			GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * BlowForce,collision.gameObject.transform.position);
-			// Clearing GoBang stops later hazard contacts from repeating the teardown.
+			// Clearing GoBang stops later traffic or hazard contacts from repeating the teardown.
 			GoBang = false;
 			Smoke.GetComponent<ParticleSystem>().Play();
 			Invoke("GoMenu",1);

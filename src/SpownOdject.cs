@@ -50,9 +50,9 @@ public class SpownOdject : MonoBehaviour {
 		if(GoSpownGas && GameObject.FindGameObjectWithTag("Gas") == null)
 			{
 				NSpownGas = Random.Range(0,SpownGasolin.Length);
-				// Picks again if the point matches the last one. The return also skips the money
-				// logic for this frame.
-				if(NSpownGas != Last_NSpownGas)
+				// Picks again if the point matches the last one, unless it is the only point. The
+				// return also skips the money logic for this frame.
+				if(NSpownGas != Last_NSpownGas || SpownGasolin.Length == 1)
 					{
 						Instantiate(GasPref,  SpownGasolin[NSpownGas].position, SpownGasolin[NSpownGas].rotation);
 						GoSpownGas = false;

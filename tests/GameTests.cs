@@ -165,6 +165,19 @@ public class GameTests
             Assert.Empty(GameObject.FindGameObjectsWithTag("Gas"));
             Assert.NotNull(GameObject.Find("GasExp(Clone)"));
         }
+
+        // A city with a single can point still gets a can there each time.
+        SceneManager.LoadScene(-1);
+        Object.Frame(0);
+        var single = Spawner();
+        single.SpownGasolin = new[] { single.SpownGasolin[0] };
+        var driver = Make("Car", "Player").AddComponent<Collider>();
+        for (int n = 0; n < 2; n++)
+        {
+            Object.Frame(0.5f);
+            Object.Frame(0.5f);
+            Assert.Single(GameObject.FindGameObjectsWithTag("Gas")).SendMessage("OnTriggerEnter", driver);
+        }
     }
 
     static int Row(GameObject coin, Vector3 start, Vector3 step) =>
@@ -276,6 +289,9 @@ public class GameTests
         Make("MainCamera");
         Object.Frame(0.5f);
         car.SendMessage("OnCollisionEnter", Hit(npc.gameObject));
+        // The wreck touching more traffic or a hazard blows up no more.
+        car.SendMessage("OnCollisionEnter", Hit(Traffic(car, 30).gameObject));
+        car.SendMessage("OnCollisionEnter", Hit(Make("Rock", "Danger_Obj")));
         Object.Frame(0.5f);
         var x = npc.transform.position.x;
         Assert.True(npc.Smoke.GetComponent<ParticleSystem>().isPlaying);
