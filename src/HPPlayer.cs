@@ -90,15 +90,15 @@ public class HPPlayer : MonoBehaviour {
 	{
 		// Both input systems are read on their own. If both report throttle, fuel burns at 2 units
 		// per second instead of 1.
-		var h = CrossPlatformInputManager.GetAxis("Vertical");
-		if (h > 0.2f)
+		var crossPlatformVertical = CrossPlatformInputManager.GetAxis("Vertical");
+		if (crossPlatformVertical > 0.2f)
 		{
 			HPPlayer.Gasoline -= Time.deltaTime;
 		}
 
-		var v = CnInputManager.GetAxis("Vertical");
+		var cnVertical = CnInputManager.GetAxis("Vertical");
 		// CnControls input also burns fuel in reverse. The ±0.2 band is a dead zone.
-		if (v > 0.2f || v < -0.2f)
+		if (cnVertical > 0.2f || cnVertical < -0.2f)
 		{
 			HPPlayer.Gasoline -= Time.deltaTime;
 		}
@@ -115,9 +115,9 @@ public class HPPlayer : MonoBehaviour {
 			    Destroy(Obj);
 			}
 			AudioSource[] audios = GetComponents<AudioSource>();
-			foreach (var cars in audios)
+			foreach (var audio in audios)
 			{
-			    Destroy(cars);
+			    Destroy(audio);
 			}
 
 			// The sound is added after the car's own AudioSources are destroyed, so it is not
@@ -140,10 +140,10 @@ public class HPPlayer : MonoBehaviour {
 
 		if (collision.gameObject.CompareTag("Danger_Obj") && GoBang)
 		{
-			AudioSource[] HomePlayerAudio = GetComponents<AudioSource>();
-			foreach (var Audiito in HomePlayerAudio)
+			AudioSource[] audios = GetComponents<AudioSource>();
+			foreach (var audio in audios)
 			{
-			    Destroy(Audiito);
+			    Destroy(audio);
 			}
 			WheelCollider[] allworld = GameObject.FindObjectsOfType<WheelCollider>();
 			foreach (var Obj in allworld)
