@@ -127,9 +127,8 @@ public class HPPlayer : MonoBehaviour {
 			Destroy(gameObject.GetComponent<CarUserControl>());
 			Destroy(gameObject.GetComponent<CarAudio>());
 			Destroy(gameObject.GetComponent<CarController>());
-			var otherForse = collision.gameObject.GetComponent<GoToDriver>().BlowForce;
 			Instantiate(Explo, collision.contacts[0].point, Quaternion.identity);
-			collision.gameObject.GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * otherForse,transform.position);
+			collision.gameObject.GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * collision.gameObject.GetComponent<GoToDriver>().BlowForce,transform.position);
 			GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * BlowForce,collision.gameObject.transform.position);
 			GoBang = false;
 			Smoke.GetComponent<ParticleSystem>().Play();
