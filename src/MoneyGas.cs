@@ -27,7 +27,7 @@ public class MoneyGas : MonoBehaviour {
 		{
 			Instantiate(GasExp,transform.position, Quaternion.identity);
 			// Adds a full tank. HPPlayer caps the value at MaxGasoline.
-			HPPlayer.Gasoline += 100;
+			HPPlayer.Gasoline += HPPlayer.MaxGasoline;
 			Destroy(gameObject);
 			// Allows the spawner to place the next gas can.
 			SpownOdject.GoSpownGas = true;
